@@ -1,0 +1,14 @@
+using System.Windows;
+using Magazyn.ModelWidoku;
+
+namespace Magazyn.Widok
+{
+    public partial class PracownikWindow : Window
+    {
+        public PracownikWindow()
+        {
+            InitializeComponent();
+            DataContext = new ModelWidokuPracownika();
+        }
+    }
+}

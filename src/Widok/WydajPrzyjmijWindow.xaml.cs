@@ -1,0 +1,12 @@
+using System.Windows;
+
+namespace Magazyn.Widok
+{
+    public partial class WydajPrzyjmijWindow : Window
+    {
+        public WydajPrzyjmijWindow()
+        {
+            InitializeComponent();
+        }
+    }
+}
