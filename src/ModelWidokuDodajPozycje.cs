@@ -136,8 +136,8 @@ namespace Magazyn.ModelWidoku
         }
         private void WczytanieDostawcow()
         {
-            // Only the short name and id are loaded, which is enough for the supplier picker.
-            string SQL = "select skrocona_nazwa, id from dostawcy";
+            // The picker shows the short name; the automatic-order flag is saved with the item.
+            string SQL = "select skrocona_nazwa, id, zamawiac_automatycznie from dostawcy";
             DataTable pobranaTabela = new DataTable();
             List<Parametr> param = new List<Parametr>();
             ObslugaSQL.OdczytajSQL(SQL, pobranaTabela, param);
@@ -147,7 +147,8 @@ namespace Magazyn.ModelWidoku
                 Dostawcy.Add(new Dostawca()
                 {
                     Id = Convert.ToInt32(row["id"]),
-                    SkroconaNazwa = (string)row["skrocona_nazwa"]
+                    SkroconaNazwa = (string)row["skrocona_nazwa"],
+                    ZamawiacAutomatycznie = Convert.ToBoolean(row["zamawiac_automatycznie"])
                 });
             }
             OnPropertyChanged("Dostawcy");
