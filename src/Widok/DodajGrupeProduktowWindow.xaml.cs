@@ -1,4 +1,5 @@
 using System.Windows;
+using Magazyn.ModelWidoku;
 
 namespace Magazyn.Widok
 {
@@ -7,6 +8,7 @@ namespace Magazyn.Widok
         public DodajGrupeProduktowWindow()
         {
             InitializeComponent();
+            DataContext = new ModelWidokuDodajGrupeProduktow();
         }
     }
 }
