@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Security;
 using Magazyn.Model;
@@ -10,9 +9,7 @@ namespace Magazyn.Tests
 {
     public class TestyUstawien : TestyBazy
     {
-        private const string Klucz = "ENCRYPTION_KEY_PLACEHOLDER";
-
-        private static string Odszyfrowane(string zaszyfrowany, string klucz = Klucz)
+        private static string Odszyfrowane(string zaszyfrowany, string klucz = SzyfrowanieStringow.Klucz)
         {
             return ObslugaSecureString.SecureStringToString(SzyfrowanieStringow.Decrypt(zaszyfrowany, klucz));
         }
@@ -52,8 +49,8 @@ namespace Magazyn.Tests
         public void HasloProgramuPorownaneZWpisanym()
         {
             // The check ModelWidokuHasla makes on OK.
-            ObslugaOkien.HasloProgramu = SzyfrowanieStringow.Encrypt("tajne", Klucz);
-            SecureString zapisane = SzyfrowanieStringow.Decrypt(ObslugaOkien.HasloProgramu, Klucz);
+            ObslugaOkien.HasloProgramu = SzyfrowanieStringow.Encrypt("tajne", SzyfrowanieStringow.Klucz);
+            SecureString zapisane = SzyfrowanieStringow.Decrypt(ObslugaOkien.HasloProgramu, SzyfrowanieStringow.Klucz);
             Assert.True(ObslugaSecureString.IsEqualTo(zapisane, Wpisane("tajne")));
             Assert.False(ObslugaSecureString.IsEqualTo(zapisane, Wpisane("tajna")));
         }
@@ -61,7 +58,7 @@ namespace Magazyn.Tests
         [Fact]
         public void SzyfrowanieOdwracalneZTymSamymKluczem()
         {
-            string zaszyfrowane = SzyfrowanieStringow.Encrypt("Hasło żółć", Klucz);
+            string zaszyfrowane = SzyfrowanieStringow.Encrypt("Hasło żółć", SzyfrowanieStringow.Klucz);
             Assert.DoesNotContain("Hasło", zaszyfrowane);
             Assert.Equal("Hasło żółć", Odszyfrowane(zaszyfrowane));
             // A wrong key, a damaged value and an empty one give an empty password.
@@ -73,7 +70,7 @@ namespace Magazyn.Tests
         [Fact]
         public void BladBazyPokazanyAOdczytDajeNull()
         {
-            ObslugaSQL.HasloSQL = SzyfrowanieStringow.Encrypt("złe hasło", Klucz);
+            ObslugaSQL.HasloSQL = SzyfrowanieStringow.Encrypt("złe hasło", SzyfrowanieStringow.Klucz);
             Assert.Null(Wartosc("select count(*) from pracownicy;"));
             Assert.Contains("Access denied", Assert.Single(PokazaneBledy));
         }
