@@ -42,19 +42,20 @@ namespace Magazyn.ModelWidoku
                     {
                         WidocznoscWyboruDaty = Visibility.Visible;
                         // A monthly day has the form "Przed 5" or "Po ostatni"; a value with no
-                        // space makes data[1] throw.
+                        // space, such as the "-" placeholder, keeps the previous day.
                         string[] data = WybranyDostawca.DzienZamowienia.Split(' ');
                         if (data[0] == "Przed") { ZamowicPrzedDniemMiesiaca = true; }
                         else {   ZamowicPrzedDniemMiesiaca = false;    }
                         // Anything other than "Przed" counts as after the given day.
-                        WybranyDzienMiesiaca = data[1];
+                        if (data.Length > 1) { WybranyDzienMiesiaca = data[1]; }
                     }
                     else
                     {
                         WidocznoscWyboruDaty = Visibility.Hidden;
-                        // Parsing ignores case but throws on text that is not a DzienTygodnia
-                        // name, such as the "-" placeholder.
-                        WybranyDzienTygodnia = (DzienTygodnia)Enum.Parse(typeof(DzienTygodnia), WybranyDostawca.DzienZamowienia,true);
+                        // Parsing ignores case; text that is not a DzienTygodnia name, such as
+                        // the "-" placeholder, keeps the previous day.
+                        DzienTygodnia dzien;
+                        if (Enum.TryParse(WybranyDostawca.DzienZamowienia, true, out dzien)) { WybranyDzienTygodnia = dzien; }
                     }
                 }
                 OnPropertyChanged("WybranyDostawca");
