@@ -75,11 +75,11 @@ namespace Magazyn.ModelWidoku
                         ModyfikowaniePracownika();
                     }, argument =>
                     {
-                        // Same rule as Add: an empty selection is replaced with a new employee,
-                        // and both names must be non-empty.
+                        // As Add: an empty selection is replaced with a new employee, and both
+                        // names must be non-empty; only a loaded employee (Id above 0) is updated.
                         if (WybranyPracownik == null) { WybranyPracownik = new Pracownik(); }
                         {
-                            if (WybranyPracownik != null &&
+                            if (WybranyPracownik != null && WybranyPracownik.Id > 0 &&
                                 WybranyPracownik.Imie != null && WybranyPracownik.Imie.Length > 0 &&
                                 WybranyPracownik.Nazwisko != null && WybranyPracownik.Nazwisko.Length > 0)
                             { return true; }

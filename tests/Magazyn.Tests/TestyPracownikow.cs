@@ -42,7 +42,8 @@ namespace Magazyn.Tests
             Assert.False(model.ModyfikujKlik.CanExecute(null));
             model.WybranyPracownik.Nazwisko = "Kowalski";
             Assert.True(model.DodajKlik.CanExecute(null));
-            Assert.True(model.ModyfikujKlik.CanExecute(null));
+            // Not saved yet (Id 0): there is no row to update.
+            Assert.False(model.ModyfikujKlik.CanExecute(null));
         }
     }
 }
