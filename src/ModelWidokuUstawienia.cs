@@ -335,6 +335,13 @@ namespace Magazyn.ModelWidoku
             }
             OnPropertyChanged(new string[] { "ZgodneHasla" });
         }
+        /// <summary>
+        /// Tekst jako wartość atrybutu XML: znaki specjalne i znaki nowej linii zamienione na encje.
+        /// </summary>
+        private static string WartoscXml(string tekst)
+        {
+            return SecurityElement.Escape(tekst)?.Replace("\r", "&#xD;").Replace("\n", "&#xA;");
+        }
         private void GenerujPlikKonfiguracyjnyKonsoli()
         {
             File.WriteAllText("KonfiguracjaKonsoli.config", string.Empty);
@@ -345,31 +352,31 @@ namespace Magazyn.ModelWidoku
         "  " +
         "  <appSettings> \r\n");
 
-                string stringDoZapisu = ustawienia.EmailAutomatu;
+                string stringDoZapisu = WartoscXml(ustawienia.EmailAutomatu);
                 sw.Write("\t\t\t\t" +
                     "<add key=\"EmailAutomatu\" value=\"" + stringDoZapisu + "\"/>\r\n");
-                stringDoZapisu = ustawienia.EmailKopii;
+                stringDoZapisu = WartoscXml(ustawienia.EmailKopii);
                 sw.Write("\t\t\t\t" +
                     "<add key=\"EmailKopii\" value=\"" + stringDoZapisu + "\"/>\r\n");
                 stringDoZapisu = ustawienia.HasloMaila;
                 sw.Write("\t\t\t\t" +
                     "<add key=\"HasloMaila\" value=\"" + stringDoZapisu + "\"/>\r\n");
-                stringDoZapisu = ustawienia.NaglowekMaila;
+                stringDoZapisu = WartoscXml(ustawienia.NaglowekMaila);
                 sw.Write("\t\t\t\t" +
                     "<add key=\"NaglowekMaila\" value=\"" + stringDoZapisu + "\"/>\r\n");
-                stringDoZapisu = ustawienia.StopkaMaila;
+                stringDoZapisu = WartoscXml(ustawienia.StopkaMaila);
                 sw.Write("\t\t\t\t" +
                     "<add key=\"StopkaMaila\" value=\"" + stringDoZapisu + "\"/>\r\n");
-                stringDoZapisu = ustawienia.SMTPAutomatu;
+                stringDoZapisu = WartoscXml(ustawienia.SMTPAutomatu);
                 sw.Write("\t\t\t\t" +
                     "<add key=\"SMTPAutomatu\" value=\"" + stringDoZapisu + "\"/>\r\n");
-                stringDoZapisu = ustawienia.Serwer;
+                stringDoZapisu = WartoscXml(ustawienia.Serwer);
                 sw.Write("\t\t\t\t" +
                     "<add key=\"Serwer\" value=\"" + stringDoZapisu + "\"/>\r\n");
-                stringDoZapisu = ustawienia.Baza;
+                stringDoZapisu = WartoscXml(ustawienia.Baza);
                 sw.Write("\t\t\t\t" +
                     "<add key=\"Baza\" value=\"" + stringDoZapisu + "\"/>\r\n");
-                stringDoZapisu = ustawienia.Login;
+                stringDoZapisu = WartoscXml(ustawienia.Login);
                 sw.Write("\t\t\t\t" +
                     "<add key=\"Login\" value=\"" + stringDoZapisu + "\"/>\r\n");
                 stringDoZapisu = ustawienia.HasloSQL;

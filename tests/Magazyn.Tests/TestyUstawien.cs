@@ -1,5 +1,7 @@
 using System.IO;
+using System.Linq;
 using System.Security;
+using System.Xml.Linq;
 using Magazyn.Model;
 using Magazyn.ModelWidoku;
 using Magazyn.Properties;
@@ -20,6 +22,7 @@ namespace Magazyn.Tests
             ModelWidokuUstawienia model = new ModelWidokuUstawienia();
             model.EmailKopii = "kopia@sklep.pl";
             model.SMTPAutomatu = "smtp.sklep.pl:587";
+            model.NaglowekMaila = "Dzień dobry,\r\nzamawiamy u \"Kowalski & Syn\" <narzędzia>:";
             model.HasloProgramu = Wpisane("tajne");
             model.PowtorzoneHasloProgramu = Wpisane("tajne");
             model.Zastosuj.Execute(null);
@@ -29,6 +32,9 @@ namespace Magazyn.Tests
             Assert.Equal("smtp.sklep.pl:587", KonfiguracjaKomunikacji.SMTPAutomatu);
             Assert.Equal("tajne", Odszyfrowane(ObslugaOkien.HasloProgramu));
             Assert.Contains("<add key=\"SMTPAutomatu\" value=\"smtp.sklep.pl:587\"/>", File.ReadAllText("KonfiguracjaKonsoli.config"));
+            // The console program reads the header back as it was written.
+            XElement naglowek = XDocument.Load("KonfiguracjaKonsoli.config").Descendants("add").Single(e => (string)e.Attribute("key") == "NaglowekMaila");
+            Assert.Equal(model.NaglowekMaila, (string)naglowek.Attribute("value"));
             // The database settings, kept as they were, still reach the database.
             Assert.Equal("0", Wartosc("select count(*) from pracownicy;"));
         }
