@@ -222,16 +222,32 @@ namespace Magazyn.ModelWidoku
 
 
         /// <summary>
-        /// Łaczy sie z bazą używając aktualnych ustawień. Odczytuje ilość rekordów z tabeli pracownicy.
+        /// Łaczy sie z bazą używając ustawień wpisanych w oknie (gdy hasło nie jest wpisane - hasła zapisanego). Odczytuje ilość rekordów z tabeli pracownicy.
+        /// Po teście wracają zapisane ustawienia.
         /// </summary>
         private void SprawdzPolaczenie()
         {
             string zapytanie = "select count(*) from pracownicy;";
             List<Magazyn.Model.Parametr> listaParametrow = new List<Magazyn.Model.Parametr>();
+            string serwer = ObslugaSQL.Serwer, baza = ObslugaSQL.Baza, login = ObslugaSQL.Login, hasloSQL = ObslugaSQL.HasloSQL;
+            TypSQL typ = ObslugaSQL.WybranyTyp;
+            ObslugaSQL.Serwer = Serwer;
+            ObslugaSQL.Baza = Baza;
+            ObslugaSQL.Login = Login;
+            ObslugaSQL.WybranyTyp = WybranyTypSQL;
+            if (HasloSQL != null && HasloSQL.Length > 0)
+            {
+                ObslugaSQL.HasloSQL = SzyfrowanieStringow.Encrypt(ObslugaSecureString.SecureStringToString(HasloSQL), "ENCRYPTION_KEY_PLACEHOLDER");
+            }
             if (!string.IsNullOrWhiteSpace(ObslugaSQL.OdczytajSQL(zapytanie, listaParametrow)))
             {
                 MessageBox.Show("Poprawne połącznie z bazą.");
             }
+            ObslugaSQL.Serwer = serwer;
+            ObslugaSQL.Baza = baza;
+            ObslugaSQL.Login = login;
+            ObslugaSQL.HasloSQL = hasloSQL;
+            ObslugaSQL.WybranyTyp = typ;
         }
 
         /// <summary>
