@@ -258,7 +258,7 @@ namespace Magazyn.ModelWidoku
             ustawienia.Serwer = Serwer;
             ustawienia.Baza = Baza;
             ustawienia.Login = Login;
-            if (HasloSQL != null && HasloSQL.Length > 1)
+            if (HasloSQL != null && HasloSQL.Length > 0)
             {
                 ustawienia.HasloSQL = SzyfrowanieStringow.Encrypt(ObslugaSecureString.SecureStringToString(HasloSQL), "ENCRYPTION_KEY_PLACEHOLDER");
             }
@@ -277,7 +277,7 @@ namespace Magazyn.ModelWidoku
             }
             ustawienia.EmailAutomatu = EmailAutomatu;
             ustawienia.SMTPAutomatu = SMTPAutomatu;
-            if (HasloMaila != null && HasloMaila.Length > 1)
+            if (HasloMaila != null && HasloMaila.Length > 0)
             {
                 ustawienia.HasloMaila = SzyfrowanieStringow.Encrypt(ObslugaSecureString.SecureStringToString(HasloMaila), "ENCRYPTION_KEY_PLACEHOLDER");
             }
