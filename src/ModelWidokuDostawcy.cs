@@ -289,8 +289,7 @@ namespace Magazyn.ModelWidoku
         {
             // kwerenda SQL z parametrami:
             string SQL = "insert into dostawcy (nazwa, skrocona_nazwa, adres, tagi, email, zamawiac_automatycznie, czestotliwosc, dzien_zamowienia) values( @nazwa ,@skroconaNazwa ,@adres, @tagi,@email,@zamawiacAutomatycznie,@czestotliwosc,@dzienZamowienia); ";
-            List<Parametr> ObiektyParametrow = new List<Parametr>();
-            ObiektyParametrow = przypisanieParametrow();
+            List<Parametr> ObiektyParametrow = przypisanieParametrow();
             ObslugaSQL.PrzeslijDoSQL(SQL, ObiektyParametrow);
             WczytanieDostawcow();
         }
@@ -363,8 +362,7 @@ namespace Magazyn.ModelWidoku
             {
                 // kwerenda SQL z parametrami:
                 string SQL = "update dostawcy set nazwa = @nazwa ,skrocona_nazwa = @skroconaNazwa, adres = @adres, tagi = @tagi, email = @email,zamawiac_automatycznie= @zamawiacAutomatycznie, czestotliwosc = @czestotliwosc, dzien_zamowienia = @dzienZamowienia where id=@id ;";
-                List<Parametr> ObiektyParametrow = new List<Parametr>();
-                ObiektyParametrow = przypisanieParametrow();
+                List<Parametr> ObiektyParametrow = przypisanieParametrow();
                 ObiektyParametrow.Add(new Parametr("id", WybranyDostawca.Id.ToString()));
                 ObslugaSQL.PrzeslijDoSQL(SQL, ObiektyParametrow);
                 WczytanieDostawcow();

@@ -120,7 +120,6 @@ namespace Magazyn.ModelWidoku
         {
             // kwerenda SQL z parametrami:
             string SQL = "insert into pracownicy (imie, nazwisko, status) values (@imie, @nazwisko, @status);";
-            DataTable pobranaTabela = new DataTable();
             List<Parametr> ObiektyParametrow = new List<Parametr>();
             ObiektyParametrow.Add(new Parametr("@imie", WybranyPracownik.Imie));
             ObiektyParametrow.Add(new Parametr("@nazwisko", WybranyPracownik.Nazwisko));
@@ -133,7 +132,6 @@ namespace Magazyn.ModelWidoku
         {
             // kwerenda SQL z parametrami:
             string SQL = "update pracownicy set imie=@imie, nazwisko=@nazwisko, status=@status where id=@id ;";
-            DataTable pobranaTabela = new DataTable();
             List<Parametr> ObiektyParametrow = new List<Parametr>();
             ObiektyParametrow.Add(new Parametr("@imie", WybranyPracownik.Imie));
             ObiektyParametrow.Add(new Parametr("@nazwisko", WybranyPracownik.Nazwisko));
