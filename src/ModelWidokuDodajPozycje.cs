@@ -203,15 +203,15 @@ namespace Magazyn.ModelWidoku
             // Zero or negative target stock is stored as 0.
             if (WybranaPozycja.ZakladanyStan > 0)
             { Parametry.Add(new Parametr("zakladanyStan", WybranaPozycja.ZakladanyStan.ToString())); }
-            else { Parametry.Add(new Parametr("zakladanyStan", (0.ToString()))); }
+            else { Parametry.Add(new Parametr("zakladanyStan", "0")); }
             // The automatic-order flag comes from the selected supplier, not from the item.
             if (WybranyDostawca.ZamawiacAutomatycznie)
             { Parametry.Add(new Parametr("zamawiacAutomatycznie", "1")); }
-            else { Parametry.Add(new Parametr("zamawiacAutomatycznie", (0.ToString()))); }
+            else { Parametry.Add(new Parametr("zamawiacAutomatycznie", "0")); }
             // A pack size of zero or less becomes 1, so a package always holds at least one unit.
             if (WybranaPozycja.IloscWOpakowaniu > 0)
             { Parametry.Add(new Parametr("iloscWOpakowaniu", WybranaPozycja.IloscWOpakowaniu.ToString())); }
-            else { Parametry.Add(new Parametr("iloscWOpakowaniu", (1.ToString()))); }
+            else { Parametry.Add(new Parametr("iloscWOpakowaniu", "1")); }
         }
     }
 }

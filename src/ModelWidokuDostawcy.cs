@@ -161,7 +161,7 @@ namespace Magazyn.ModelWidoku
             // them.
             WybranyDostawca = new Dostawca();
             WybranyDzienTygodnia = DzienTygodnia.Poniedziałek;
-            WybranyDzienMiesiaca = 1.ToString();
+            WybranyDzienMiesiaca = "1";
             // The month controls are shown at first because the new supplier has no schedule yet.
             WidocznoscWyboruDaty = Visibility.Visible;
             WczytanieDostawcow();
