@@ -228,7 +228,7 @@ namespace Magazyn.ModelWidoku
         private void SprawdzPolaczenie()
         {
             string zapytanie = "select count(*) from pracownicy;";
-            List<Magazyn.Model.Parametr> listaParametrow = new List<Magazyn.Model.Parametr>();
+            List<Parametr> listaParametrow = new List<Parametr>();
             string serwer = ObslugaSQL.Serwer, baza = ObslugaSQL.Baza, login = ObslugaSQL.Login, hasloSQL = ObslugaSQL.HasloSQL;
             TypSQL typ = ObslugaSQL.WybranyTyp;
             ObslugaSQL.Serwer = Serwer;
@@ -398,12 +398,12 @@ namespace Magazyn.ModelWidoku
                 stringDoZapisu = ustawienia.HasloSQL;
                 sw.Write("\t\t\t\t" +
                     "<add key=\"HasloSQL\" value=\"" + stringDoZapisu + "\"/>\r\n");
-                stringDoZapisu = ustawienia.TypSQL.ToString();
+                stringDoZapisu = ustawienia.TypSQL;
                 sw.Write("\t\t\t\t" +
                     "<add key=\"TypSQL\" value=\"" + stringDoZapisu + "\"/>\r\n");
                 sw.Write("\r\n" +
         "    </appSettings>\r\n" +
-        "  </configuration >",true);
+        "  </configuration >");
             }
         }
         #endregion Metody
