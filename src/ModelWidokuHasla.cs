@@ -69,7 +69,7 @@ namespace Magazyn.ModelWidoku
             }
             return false;
         }
-        private void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void MainWindow_Closing(object sender, CancelEventArgs e)
         {
             Application.Current.Shutdown();
         }

@@ -352,7 +352,7 @@ namespace Magazyn.ModelWidoku
             builder.Query = query.ToString();
             return builder.ToString();
         }
-        private void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void MainWindow_Closing(object sender, CancelEventArgs e)
         {
             Application.Current.Shutdown();
         }
